@@ -1,0 +1,137 @@
+using medicine.DataContext;
+using medicine.MVVM.Model;
+using medicine.Resources;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace medicine.Document
+{
+    class DocBillPosViewModel : ModelBase
+    {
+  
+
+        #region Properties
+        private tb_bill _Bill;
+        public tb_bill bill
+        {
+            get => _Bill;
+            set
+            {
+                SetProperty(ref _Bill, value);
+            }
+        }
+        private IEnumerable<tb_billdetal> _Billdetals;
+        public IEnumerable<tb_billdetal> billdetals
+        {
+            get => _Billdetals;
+            set
+            {
+                SetProperty(ref _Billdetals, value);
+            }
+        }
+
+        private string _Tenhoadon;
+        public string tenhoadon
+        {
+            get => _Tenhoadon;
+            set
+            {
+                SetProperty(ref _Tenhoadon, value);
+            }
+        }
+        
+        private string _Tentien;
+        public string tentien
+        {
+            get => _Tentien;
+            set
+            {
+                SetProperty(ref _Tentien, value);
+            }
+        }
+        #endregion Properties
+
+
+        /// <summary>
+        /// Builds the receipt for one bill, or a combined receipt when billid2 is non-zero. In the
+        /// combined case every return bill has its amounts and quantities negated, so the lines
+        /// from the second bill can be added to the first.
+        /// </summary>
+        public DocBillPosViewModel(int billid, int billid2)
+        {
+            bill = tb_bill.getBillByID(billid);
+            billdetals = tb_billdetal.getBilldetalByBillid(billid);
+            // A billid2 of 0 means a single receipt. Only the heading and the total label change
+            // here; the stored amounts are shown as they are.
+            if (billid2 == 0)
+            {
+                if (bill.isreturn)
+                {
+                    tenhoadon = "HÓA ĐƠN TRẢ HÀNG";
+                    tentien = "Tổng hoàn tiền:";
+
+                }
+                else
+                {
+                    tenhoadon = "HÓA ĐƠN BÁN HÀNG";
+                    tentien = "Tổng thanh toán:";
+                }
+                
+            }
+            else
+            {
+                var temp1 = tb_bill.getBillByID(billid2);
+                var temp2 = tb_billdetal.getBilldetalByBillid(billid2);
+
+                if (bill.isreturn)
+                {
+                    // This negates the loaded object in place, so bill.billtotalamount on this
+                    // instance no longer matches the stored value.
+                    bill.billtotalamount = 0 - bill.billtotalamount;
+                    foreach (var billdetal in billdetals)
+                    {
+                        billdetal.billdetaitemquantity = 0 - billdetal.billdetaitemquantity;
+                        billdetal.billdetaitemtotalamount = 0 - billdetal.billdetaitemtotalamount;
+                    }
+                }
+                if (temp1.isreturn)
+                {
+                    temp1.billtotalamount = 0 - temp1.billtotalamount;
+                    foreach (var billdetal in temp2)
+                    {
+                        billdetal.billdetaitemquantity = 0 - billdetal.billdetaitemquantity;
+                        billdetal.billdetaitemtotalamount = 0 - billdetal.billdetaitemtotalamount;
+                    }
+                }
+                
+                // Signed sum of both bills. For example, a sale of 150000 plus a return of 200000
+                // gives 150000 + (-200000) = -50000.
+                bill.billtotalamount += temp1.billtotalamount;
+                // Words are only generated for a negative total by converting its absolute value
+                // and then prefixing "Âm ". The cast to Int32 drops any fractional part.
+                if (bill.billtotalamount < 0)
+                {
+
+                    bill.billtotalamountinwords = Money.AmountInWords((Int32)Math.Abs(bill.billtotalamount));
+                    bill.billtotalamountinwords = "Âm " + bill.billtotalamountinwords;
+                }
+                else
+                {
+
+                    bill.billtotalamountinwords = Money.AmountInWords((Int32)bill.billtotalamount);
+                }
+                    
+                tenhoadon = "HÓA ĐƠN TRẢ HÀNG/BÁN HÀNG";
+                tentien = "Tổng thanh toán:";
+                // The detail lines of both bills are shown together. The lines of the first bill
+                // come first.
+                billdetals = Enumerable.Concat(
+                    billdetals, 
+                    temp2);
+            }
+           
+           
+        }
+    }
+}
