@@ -1,5 +1,3 @@
-using medicine.KiotVietAPI;
-using medicine.ThongKe;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -191,7 +189,7 @@ namespace medicine.DataContext
         /// <summary>
         /// Overwrites the bill's nine detail arrays from the list, then inserts the header and all
         /// lines in one statement. Returns billid, billdetalid and billdetaitemid for each line, or
-        /// null when the query reports failure.
+        /// an empty list when the query reports failure.
         /// </summary>
         public static IEnumerable<tb_billdetal> insertBill(tb_bill bill, List<tb_billdetal> billdetals)
         {
@@ -221,7 +219,7 @@ namespace medicine.DataContext
             {
                 return tb_Billdetals;
             }
-            else return null;
+            else return new List<tb_billdetal>();
         }
 
         /// <summary>

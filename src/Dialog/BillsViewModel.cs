@@ -75,9 +75,8 @@ namespace medicine.Dialog
         #endregion Command
         public BillsViewModel()
         {
-            // The bill list is loaded only once, for the fixed range from 1 June 2024 up to 1 July
-            // 2024.
-            Bills = tb_bill.getBillByTime(new DateTime(2024, 6, 1), new DateTime(2024, 7, 1));
+            // The bill list is loaded only once, with the bills of the last 24 hours.
+            Bills = tb_bill.getBillByTime(24);
         }
     }
 }

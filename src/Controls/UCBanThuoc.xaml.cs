@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace medicine.Controls
+{
+    public partial class UCBanThuoc : UserControl
+    {
+        public UCBanThuoc()
+        {
+            InitializeComponent();
+        }
+    }
+}
