@@ -38,6 +38,17 @@ namespace medicine.Tests
         }
 
         [Fact]
+        public void Unknown_doctor_of_a_prescription_is_added_to_the_doctors()
+        {
+            Sql("INSERT INTO tb_user(usercode, username, userisdocter) VALUES ('thungan', 'Thu ngân', false)");
+            tb_user added = tb_user.insertDocter(new tb_user { user2id = 501, usercode = "BS501", username = "Trần Thị Bình", usergroupid = 12, usergroup = "Khoa Nội", userisdocter = true, usertypeid = 4 });
+
+            Assert.Equal(new[] { added.userid }, tb_user.getDocters().Select(x => x.userid));
+            Assert.True(added.filter("bình"));
+            Assert.True(added.enter("bs501"));
+        }
+
+        [Fact]
         public void Unreachable_service_gives_its_error_message()
         {
             string html = Api115.Gethtml("http://127.0.0.1:1/duoc/v2/thuoc?id=1001");

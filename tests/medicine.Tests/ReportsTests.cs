@@ -36,7 +36,7 @@ namespace medicine.Tests
             Assert.Equal(new[] { "Doanh thu" }, tb_report.getReportShowName().Select(x => x.reportname));
             tb_report report = tb_report.getReportById(1);
             Assert.Equal("SELECT 1", report.reportsql);
-            Assert.Equal(Template().Length > 0, report.reportvalue.Length > 0);
+            Assert.NotEmpty(report.reportvalue);
             Assert.Null(tb_report.getReportById(9));
         }
 
