@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace medicine.Controls
 {
@@ -52,7 +53,7 @@ namespace medicine.Controls
             };
             LostKeyboardFocus += (s, e) =>
             {
-                if (!list.IsKeyboardFocusWithin) popup.IsOpen = false;
+                if (!(e.NewFocus is Visual v && (v == list || list.IsAncestorOf(v)))) popup.IsOpen = false;
             };
         }
 
