@@ -37,6 +37,7 @@ namespace medicine.Controls
         private readonly ListBox list = new ListBox { MaxHeight = 300, MinWidth = 250 };
         private readonly Popup popup;
         private bool showingSelection;
+        private bool typing;
 
         public AutoCompleteTextBox()
         {
@@ -49,7 +50,8 @@ namespace medicine.Controls
             };
             list.PreviewMouseLeftButtonUp += (s, e) =>
             {
-                if (list.SelectedItem != null) Choose(list.SelectedItem);
+                if (ItemsControl.ContainerFromElement(list, e.OriginalSource as DependencyObject) is ListBoxItem && list.SelectedItem != null)
+                    Choose(list.SelectedItem);
             };
             LostKeyboardFocus += (s, e) =>
             {
@@ -60,6 +62,8 @@ namespace medicine.Controls
         private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var box = (AutoCompleteTextBox)d;
+            // A choice dropped by typing keeps the typed text.
+            if (box.typing) return;
             box.showingSelection = true;
             box.Text = e.NewValue?.ToString() ?? "";
             box.CaretIndex = box.Text.Length;
@@ -72,7 +76,12 @@ namespace medicine.Controls
             base.OnTextChanged(e);
             if (showingSelection) return;
             // Typing over a chosen item drops the choice.
-            if (SelectedItem != null && SelectedItem.ToString() != Text) SelectedItem = null;
+            if (SelectedItem != null && SelectedItem.ToString() != Text)
+            {
+                typing = true;
+                SelectedItem = null;
+                typing = false;
+            }
             if (string.IsNullOrEmpty(Text) || ItemsSource == null)
             {
                 popup.IsOpen = false;

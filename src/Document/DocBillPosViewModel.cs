@@ -98,6 +98,8 @@ namespace medicine.Document
                 if (temp1.isreturn)
                 {
                     temp1.billtotalamount = 0 - temp1.billtotalamount;
+                    // The sale was saved with the return's credit added to its cash: take it out.
+                    if (!bill.isreturn) bill.billcash += temp1.billtotalamount;
                     foreach (var billdetal in temp2)
                     {
                         billdetal.billdetaitemquantity = 0 - billdetal.billdetaitemquantity;

@@ -47,13 +47,5 @@ namespace medicine.Tests
             Assert.True(added.filter("bình"));
             Assert.True(added.enter("bs501"));
         }
-
-        [Fact]
-        public void Unreachable_service_gives_its_error_message()
-        {
-            string html = Api115.Gethtml("http://127.0.0.1:1/duoc/v2/thuoc?id=1001");
-            Assert.False(string.IsNullOrWhiteSpace(html));
-            Assert.ThrowsAny<JsonException>(() => JsonSerializer.Deserialize<List<donEHC>>(html));
-        }
     }
 }

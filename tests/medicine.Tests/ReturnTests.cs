@@ -25,5 +25,21 @@ namespace medicine.Tests
             Assert.Equal("Tổng hoàn tiền:", alone.tentien);
             Assert.Equal(200000m, alone.bill.billtotalamount);
         }
+
+        [Fact]
+        public void Return_with_a_cash_sale_prints_the_cash_given_and_the_change_owed()
+        {
+            // As TraThuocViewModel saves it: the sale's cash plus the return's total.
+            var bill = new tb_bill { invoicepaymethod = "Tiền mặt", billtotalamount = 36000 };
+            bill.khachtraString = "20";
+            bill.billcash += 24000;
+            int sale = tb_bill.insertBill(bill, SaleTests.Lines(36000)).First().billid;
+            int back = tb_bill.insertBill(new tb_bill { isreturn = true, invoicepaymethod = "Tiền mặt", billtotalamount = 24000 }, SaleTests.Lines(24000)).First().billid;
+
+            var receipt = new DocBillPosViewModel(sale, back);
+            Assert.Equal(12000m, receipt.bill.billtotalamount);
+            Assert.Equal(20000m, receipt.bill.billcash);
+            Assert.Equal(8000m, receipt.bill.billchange);
+        }
     }
 }

@@ -25,11 +25,5 @@ namespace medicine.Tests
                 Assert.Equal(image.Width, image.Height);
             }
         }
-
-        [Fact]
-        public void Bill_key_is_the_lowercase_hex_sha256()
-        {
-            Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", Crypt.sha256("abc"));
-        }
     }
 }

@@ -614,7 +614,8 @@ namespace medicine.MVVM.ViewModel
         private bool CanCancelItems(object arg) => true;
 
         /// <summary>
-        /// While waiting, this only clears the display and unlocks the bill, keeping its lines.
+        /// While waiting, this only clears the display, drops the transfer and unlocks the bill,
+        /// keeping its lines.
         /// Otherwise it discards the bill and starts a new one.
         /// </summary>
         private void CancelItemsExec(object obj)
@@ -630,6 +631,8 @@ namespace medicine.MVVM.ViewModel
                         BanThuocModel.aX206Service.WhiteScreen();
                         break;
                 }
+                bill.billtransfer = 0;
+                ImgQrCode = null;
                 NotWaitCharge = true;
             }
             else loadNew();

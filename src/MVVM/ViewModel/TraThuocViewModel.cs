@@ -171,8 +171,8 @@ namespace medicine.MVVM.ViewModel
             #region Function
             private void loadNew()
             {
-                // Clears any pending transfer state first, so adding and paying work again on a
-                // fresh screen.
+                // Leaves the waiting state, so adding and paying work again on a fresh screen; the
+                // QR on the customer display is cleared by CancelItemsExec.
                 NotWaitCharge = true;
                 TabItemColor = (Brush)FindResource.Find("PrimaryBlue");
                 itemReturn = null;
@@ -525,7 +525,7 @@ namespace medicine.MVVM.ViewModel
                             WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
                             printpreview.ShowDialog();
                         }
-                        loadNew();
+                        CancelItemsExec(null);
                     }
                 }, arg => !NotWaitCharge); }
             #endregion
@@ -587,7 +587,7 @@ namespace medicine.MVVM.ViewModel
                                 WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
                                 printpreview.ShowDialog();
                             }
-                            loadNew();
+                            CancelItemsExec(null);
                         }
                     }
                 }, arg => bill.billimportagentid> 0 && !string.IsNullOrEmpty(bill.billbuyer) && billdetalsReturn.Count > 0 && !NotWaitCharge); }
