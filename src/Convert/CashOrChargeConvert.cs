@@ -14,9 +14,9 @@ namespace medicine.Convert
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Checking a button writes its parameter back to the source, and unchecking it writes
-            // null.
-            return ((bool)value) ? parameter : null;
+            // Checking a button writes its parameter back to the source; unchecking it, which
+            // follows when another button of the group is checked, writes nothing.
+            return ((bool)value) ? parameter : Binding.DoNothing;
         }
     }
 }

@@ -115,7 +115,7 @@ namespace medicine.DataContext
         public string billbuyerage { get => _billbuyerage; set 
             { 
                 _billbuyerage = value; 
-            
+                OnPropertyChanged(nameof(billbuyerage));
             }
         }
         private decimal _billcash;
@@ -254,11 +254,11 @@ namespace medicine.DataContext
 
         public static IEnumerable<tb_bill> getBillByTime(int hour)
         {
-            // The window is a fixed 24 hours measured by the database server's clock, and bills
-            // are listed newest first.
-            string query = "SELECT * FROM tb_bill WHERE billdate >= CURRENT_TIMESTAMP  - interval '24 hour' ORDER BY billid DESC;";
+            // The last given hours, measured by the database server's clock, and bills are listed
+            // newest first.
+            string query = "SELECT * FROM tb_bill WHERE billdate >= CURRENT_TIMESTAMP  - @hour * interval '1 hour' ORDER BY billid DESC;";
 
-            if (dcBanThuoc.query(query, out IEnumerable<tb_bill> tb_Bill, null))
+            if (dcBanThuoc.query(query, out IEnumerable<tb_bill> tb_Bill, new { hour = hour }))
             {
                 return tb_Bill;
             }

@@ -24,8 +24,8 @@ namespace medicine.Dialog
     {
         #region Variables
         /// <summary>
-        /// The list is never cleared. Each export appends another pair for both keys, and the
-        /// workbook keeps the replaced text, so later exports find no placeholder left to replace.
+        /// The two keys of the current export. Each export clears them and fills a fresh copy of
+        /// the template, so a new range replaces the placeholders again.
         /// </summary>
         private List<KeyValuePair<string, string>> staticKeys = new List<KeyValuePair<string, string>>();
         #endregion Variables
@@ -55,10 +55,9 @@ namespace medicine.Dialog
             {
                 SetProperty(ref _TimeTuString, value);
                 // The text is expected as "HH:mm dd/MM/yyyy". Characters 0–4 are the time and
-                // everything from index 6 on is the date. Text shorter than 6 characters throws
-                // from Substring.
+                // everything from index 6 on is the date. Shorter text is not a valid time.
                 if (value != null)
-                    if ((Date.tryConvertDatetime(value.Substring(6), out DateTime d, value.Substring(0, 5))))
+                    if (value.Length >= 6 && (Date.tryConvertDatetime(value.Substring(6), out DateTime d, value.Substring(0, 5))))
                     {
                         TimeTu = d;
                     }
@@ -87,7 +86,7 @@ namespace medicine.Dialog
             {
                 SetProperty(ref _TimeDenString, value);
                 if (value != null)
-                    if ((Date.tryConvertDatetime(value.Substring(6), out DateTime d, value.Substring(0, 5))))
+                    if (value.Length >= 6 && (Date.tryConvertDatetime(value.Substring(6), out DateTime d, value.Substring(0, 5))))
                     {
                         TimeDen = d;
                     }
@@ -124,14 +123,16 @@ namespace medicine.Dialog
             get => new RelayCommand(
                 (obj) =>
                 {
+                    staticKeys.Clear();
+                    Workbook = new XSSFWorkbook(new ByteArrayInputStream(Report.reportvalue));
                     staticKeys.Add(new KeyValuePair<string, string>("[$tungay]", TimeTu.ToString("dd/MM/yyyy HH:mm")));
                     staticKeys.Add(new KeyValuePair<string, string>("[$denngay]", TimeDen.ToString("dd/MM/yyyy HH:mm")));
                     xuly();
 
                     SaveFileDialog s = new SaveFileDialog();
                     s.Filter = "Excel file (*.xlsx)|*.xlsx";
-                    // Cancelling the dialog leaves the window open, but the workbook has already
-                    // been filled in memory.
+                    // Cancelling the dialog leaves the window open; the next export starts again
+                    // from the template.
                     if (s.ShowDialog().Value)
                     {
 
@@ -246,10 +247,8 @@ namespace medicine.Dialog
             foreach (var i in staticKeys)
             {
                 bool isBreak = false;
-                // For each key, only the first cell that contains it is replaced. The loop stops
-                // at j < LastRowNum, so the last row of the sheet is never searched.
-                // StringCellValue on a numeric cell throws.
-                for (int j = 0; j < s.LastRowNum; j++)
+                // For each key, only the first text cell that contains it is replaced.
+                for (int j = 0; j <= s.LastRowNum; j++)
                 {
                     if (isBreak)
                         break;
@@ -258,7 +257,7 @@ namespace medicine.Dialog
                     {
                         foreach (var c in r.Cells)
                         {
-                            if (c != null)
+                            if (c != null && c.CellType == CellType.String)
                                 if (c.StringCellValue.Contains(i.Key))
                                 {
                                     c.SetCellValue(c.StringCellValue.Replace(i.Key, i.Value));

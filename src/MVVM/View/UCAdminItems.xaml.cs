@@ -164,9 +164,9 @@ FileShare.ReadWrite))
                 // LastRowNum is the 0-based index of the last row and counts the header rows. Ten
                 // exported items end at row 14, so the prompt shows 14.
                 if (MessageBox.Show($"Số lượng dòng excel: {Reportsheet.LastRowNum}","Cảnh báo",MessageBoxButton.OKCancel) == MessageBoxResult.Cancel) { return; }
-                // Rows from 5 through LastRowNum are handled concurrently, so the order of
-                // database writes across rows is not fixed.
-                Parallel.For(5, Reportsheet.LastRowNum + 1, rowindex => {
+                // Rows from 5 through LastRowNum are handled one at a time: the workbook and the
+                // single database connection are not thread-safe.
+                for (int rowindex = 5; rowindex <= Reportsheet.LastRowNum; rowindex++) {
                     IRow row = Reportsheet.GetRow(rowindex);
                     double itemid = Excel.getCellNumber(row, ITEMID);
                     // An id of 0 inserts a new item with its price, and a positive id updates an
@@ -229,7 +229,7 @@ FileShare.ReadWrite))
                             row.CreateCell(colmax).SetCellValue("Cập nhật thành công");
                         }
                     }
-                });
+                }
                 SaveFileDialog dialog = new SaveFileDialog();
                 dialog.Filter = "Excel file (*.xlsx)|*.xlsx";
                 dialog.FileName = "Kết quả thực hiện";

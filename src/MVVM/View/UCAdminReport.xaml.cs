@@ -45,10 +45,10 @@ namespace medicine.MVVM.View
             window.ShowDialog();
         },arg =>Report != null); }
         public ICommand CommandAddReport { get => new RelayCommand((obj) => {
-            // The report list is not reloaded after this dialog closes.
             tb_report report = new tb_report();
             WindowSetupReport window = new WindowSetupReport(report);
             window.ShowDialog();
+            Reports = tb_report.getReportShowName();
         }, arg => true); }
         public ICommand CommandEditReport { get => new RelayCommand((obj) => {
             Report = tb_report.getReportById(Report.reportid);

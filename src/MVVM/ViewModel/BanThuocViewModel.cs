@@ -160,16 +160,18 @@ namespace medicine.MVVM.ViewModel
                 if (int.TryParse(BillEHCString.Trim(), out int id))
                 {
                     // The response body is kept raw. If it is not a JSON list of donEHC it is
-                    // shown to the user as-is, and the method returns before any bill lines
-                    // change.
+                    // shown to the user as-is, and the method returns before the bill changes.
                     string html = Api115.Gethtml(string.Format($"http://{apiHost}/duoc/v2/thuoc?id={id}"));
                     try
                     {
-                        // The id is set before deserializing, so it stays on the bill even when
-                        // parsing fails.
-                        bill.billprescriptionid = id;
                         donEHCs = JsonSerializer.Deserialize<List<donEHC>>(html);
-                        bill.billprescriptiondata = html;
+                        // The id and data are kept only with the lines they bring, as for an
+                        // in-house prescription.
+                        if (donEHCs.Count > 0)
+                        {
+                            bill.billprescriptionid = id;
+                            bill.billprescriptiondata = html;
+                        }
                     }
                     catch { MessageBox.Show(html); return; }
                 }
@@ -228,12 +230,12 @@ namespace medicine.MVVM.ViewModel
                     else
                     {
 
-                        // Unknown drugs are added with price 0 and itemid 0. The zero-total check
-                        // in the pay path then blocks payment until they are dealt with. Because
-                        // all unknown drugs share itemid 0, funAddItem merges them into one line.
+                        // Unknown drugs are added with price 0, each on its own line under a
+                        // negative itemid. The zero-total check in the pay path then blocks
+                        // payment until they are dealt with.
                         tb_item tb_Item = new tb_item()
                         {
-                            itemid = 0,
+                            itemid = -(billdetals.Count + 1),
                             itemcanreturn = true,
                             itemname = it.servicecode + " - " + it.servicename + " - Unknow",
                             itemcode = it.servicecode,
@@ -439,7 +441,7 @@ namespace medicine.MVVM.ViewModel
                     bill.billqrkey = Crypt.sha256(bill.billqrkey);
                     if (bill.billqrkey.Length > 15) { bill.billqrkey = bill.billqrkey.Substring(0, 15); }
                     // The QR shown on screen encodes the total and the key.
-                    ImgQrCode = CusImg.BitmapToImageSource(CusImg.GeneratorQR(tb_Bank.getQRCode(bill.billtotalamount, bill.billqrkey)));
+                    using (var qr = CusImg.GeneratorQR(tb_Bank.getQRCode(bill.billtotalamount, bill.billqrkey))) ImgQrCode = CusImg.BitmapToImageSource(qr);
                     switch (BanThuocModel.selectShowQr)
                     {
                         case SelectShowQr.monitor7inch:
@@ -448,7 +450,7 @@ namespace medicine.MVVM.ViewModel
                                 // Only one QR can wait on the customer display. A second bill
                                 // shows a warning instead of replacing the first QR.
                                 if (BanThuocModel.QrBank.waitPay()) { MessageBox.Show("Đang có đơn đang đợi thanh toán QR!!!"); }
-                                else BanThuocModel.QrBank.setIMG(CusImg.CreateBitmap(CusImg.GeneratorQR(tb_Bank.getQRCode(bill.billtotalamount, bill.billqrkey))));
+                                else using (var qr = CusImg.GeneratorQR(tb_Bank.getQRCode(bill.billtotalamount, bill.billqrkey))) BanThuocModel.QrBank.setIMG(CusImg.CreateBitmap(qr));
                             }
                             else
                             {
@@ -463,10 +465,11 @@ namespace medicine.MVVM.ViewModel
                             else
                             {
                                 using (var ms = new System.IO.MemoryStream(tb_Bank.bankqr))
+                                using (var bitmap = new System.Drawing.Bitmap(ms))
                                 {
                                     // This display shows the bank's stored static QR image, scaled
                                     // to the screen, not the generated per-bill QR.
-                                    BanThuocModel.aX206Service.SetScreen(CusImg.imageToBytea(new System.Drawing.Bitmap(ms), BanThuocModel.aX206Service.DisplayWidth, BanThuocModel.aX206Service.DisplayHeight));
+                                    BanThuocModel.aX206Service.SetScreen(CusImg.imageToBytea(bitmap, BanThuocModel.aX206Service.DisplayWidth, BanThuocModel.aX206Service.DisplayHeight));
                                 };
                             }
 

@@ -407,10 +407,11 @@ namespace medicine.MVVM.ViewModel
                                     case SelectShowQr.typec35:
                                         if (aX206Service.showimage) { MessageBox.Show("Đang có đơn đang đợi thanh toán QR!!!"); return; }
                                         using (var ms = new System.IO.MemoryStream(bank.bankqr))
+                                        using (var bitmap = new System.Drawing.Bitmap(ms))
                                         {
                                             // The stored QR image is scaled to the display size
                                             // before it is sent.
-                                            aX206Service.SetScreen(CusImg.imageToBytea(new System.Drawing.Bitmap(ms), aX206Service.DisplayWidth, aX206Service.DisplayHeight));
+                                            aX206Service.SetScreen(CusImg.imageToBytea(bitmap, aX206Service.DisplayWidth, aX206Service.DisplayHeight));
                                         }
                                         break;
                                     default: break;
