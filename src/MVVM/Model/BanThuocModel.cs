@@ -195,10 +195,10 @@ namespace medicine.MVVM.Model
         {
             object[] items = (object[])obj;
             tb_bank bank = (tb_bank)items[0];
-            Window Wind = items[1] as Window;
+            Window window = items[1] as Window;
             if (bank != null)
             {
-                Wind?.Close();
+                window?.Close();
             }
         }
 
@@ -215,9 +215,9 @@ namespace medicine.MVVM.Model
             bill = new tb_bill();
             billdetals = new ObservableCollection<tb_billdetal>();
             if (aX206Service != null) return;
-            ConnectRequest x = new ConnectRequest();
+            ConnectRequest request = new ConnectRequest();
             aX206Service = new AX206Service();
-            ConnectionResult connectionResult = aX206Service.ConnectToScreen(x);
+            ConnectionResult connectionResult = aX206Service.ConnectToScreen(request);
             // An empty model name means no USB screen answered, so the QR is shown in a window
             // instead.
             if (string.IsNullOrWhiteSpace(connectionResult.ModelName))

@@ -161,7 +161,7 @@ namespace medicine.MVVM.ViewModel
                 {
                     // The response body is kept raw. If it is not a JSON list of donEHC it is
                     // shown to the user as-is, and the method returns before the bill changes.
-                    string html = Api115.Gethtml(string.Format($"http://{apiHost}/duoc/v2/thuoc?id={id}"));
+                    string html = Api115.Gethtml($"http://{apiHost}/duoc/v2/thuoc?id={id}");
                     try
                     {
                         donEHCs = JsonSerializer.Deserialize<List<donEHC>>(html);
@@ -206,10 +206,10 @@ namespace medicine.MVVM.ViewModel
                 }
                 else
                 {
-                    tb_user tbcs = new tb_user() { user2id = donEHCs.First().userid_bacsi, usercode = donEHCs.First().nhanviencode, username = donEHCs.First().nhanvienname, usergroupid = donEHCs.First().khoachucnangid, usergroup = donEHCs.First().departmentname, userisdocter = true, usertypeid = 4 };
-                    var tbcsIn = tb_user.insertDocter(tbcs);
+                    tb_user tbdocter = new tb_user() { user2id = donEHCs.First().userid_bacsi, usercode = donEHCs.First().nhanviencode, username = donEHCs.First().nhanvienname, usergroupid = donEHCs.First().khoachucnangid, usergroup = donEHCs.First().departmentname, userisdocter = true, usertypeid = 4 };
+                    var tbdocterIn = tb_user.insertDocter(tbdocter);
                     docters = tb_user.getDocters();
-                    if (tbcsIn != null) { docter = tbcsIn; }
+                    if (tbdocterIn != null) { docter = tbdocterIn; }
                 }
                 foreach (var it in donEHCs)
                 {
@@ -263,7 +263,7 @@ namespace medicine.MVVM.ViewModel
                     billdetals[i].billdetaitemquantity += sl;
                     // The line's stored price is used, not ipitem's price, so merging keeps the
                     // original price.
-                    billdetals[i].billdetaitemtotalamount += (decimal)sl * billdetals[i].billdetaitemprice;
+                    billdetals[i].billdetaitemtotalamount += sl * billdetals[i].billdetaitemprice;
                     // Changing fields inside a line raises no CollectionChanged, so the bill total
                     // is recomputed by hand.
                     Billdetals_CollectionChanged(null, null);
@@ -484,12 +484,12 @@ namespace medicine.MVVM.ViewModel
 
                     // Cash bills are saved at once. An empty result means the insert failed and
                     // the bill is kept for retry.
-                    var x = tb_bill.insertBill(bill, billdetals.ToList());
-                    if (x.Any())
+                    var result = tb_bill.insertBill(bill, billdetals.ToList());
+                    if (result.Any())
                     {
                         if (param == "True")
                         {
-                            DocBillPos documentSource = new DocBillPos(x.First().billid);
+                            DocBillPos documentSource = new DocBillPos(result.First().billid);
                             Dialog.WindowPrinterpriview windowPrinterpriview = new Dialog.WindowPrinterpriview(documentSource, true);
                             windowPrinterpriview.ShowDialog();
                         }
@@ -514,19 +514,19 @@ namespace medicine.MVVM.ViewModel
                 return new RelayCommand(obj => {
                     var param = obj.ToString();
                     bill.billtransfer = bill.billtotalamount;
-                    var x = tb_bill.insertBill(bill, billdetals.ToList());
-                    if (x.Any())
+                    var result = tb_bill.insertBill(bill, billdetals.ToList());
+                    if (result.Any())
                     {
                         if (param== "True")
                         {
-                            DocBillPos documentSource = new DocBillPos(x.First().billid);
+                            DocBillPos documentSource = new DocBillPos(result.First().billid);
                             Dialog.WindowPrinterpriview windowPrinterpriview = new Dialog.WindowPrinterpriview(documentSource, true);
                             windowPrinterpriview.ShowDialog();
                         }
                         switch(BanThuocModel.selectShowQr)
                         {
                             case SelectShowQr.monitor7inch:
-                                medicine.MVVM.Model.BanThuocModel.QrBank.clearQR();
+                                BanThuocModel.QrBank.clearQR();
                                 break;
                             case SelectShowQr.typec35:
                                 BanThuocModel.aX206Service.WhiteScreen();
@@ -572,19 +572,19 @@ namespace medicine.MVVM.ViewModel
                     {
                         var param = obj.ToString();
                         bill.billtransfer = bill.billtotalamount;
-                        var x = tb_bill.insertBill(bill, billdetals.ToList());
-                        if (x.Any())
+                        var result = tb_bill.insertBill(bill, billdetals.ToList());
+                        if (result.Any())
                         {
                             if (param == "True")
                             {
-                                DocBillPos documentSource = new DocBillPos(x.First().billid);
+                                DocBillPos documentSource = new DocBillPos(result.First().billid);
                                 Dialog.WindowPrinterpriview windowPrinterpriview = new Dialog.WindowPrinterpriview(documentSource, true);
                                 windowPrinterpriview.ShowDialog();
                             }
                             switch (BanThuocModel.selectShowQr)
                             {
                                 case SelectShowQr.monitor7inch:
-                                    medicine.MVVM.Model.BanThuocModel.QrBank.clearQR();
+                                    BanThuocModel.QrBank.clearQR();
                                     break;
                                 case SelectShowQr.typec35:
                                     BanThuocModel.aX206Service.WhiteScreen();
@@ -628,7 +628,7 @@ namespace medicine.MVVM.ViewModel
                 switch (BanThuocModel.selectShowQr)
                 {
                     case SelectShowQr.monitor7inch:
-                        medicine.MVVM.Model.BanThuocModel.QrBank.clearQR();
+                        BanThuocModel.QrBank.clearQR();
                         break;
                     case SelectShowQr.typec35:
                         BanThuocModel.aX206Service.WhiteScreen();

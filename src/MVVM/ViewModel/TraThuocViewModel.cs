@@ -218,7 +218,7 @@ namespace medicine.MVVM.ViewModel
                         // The merge uses the price already stored on the line. 3 units at 12000
                         // plus 2 more give quantity 5 and a total of 60000.
                         billdetals[i].billdetaitemquantity += soluong;
-                        billdetals[i].billdetaitemtotalamount += ((decimal)soluong * billdetals[i].billdetaitemprice);
+                        billdetals[i].billdetaitemtotalamount += soluong * billdetals[i].billdetaitemprice;
                         // The line was changed in place, so no CollectionChanged fires and the
                         // totals are refreshed by hand.
                         Billdetals_CollectionChanged(null, null);
@@ -240,7 +240,7 @@ namespace medicine.MVVM.ViewModel
                         billdetaitemunit = item.itemunit,
                         billdetaitemquantity = soluong,
                         billdetaitemprice = item.itemprice,
-                        billdetaitemtotalamount = (decimal)soluong * item.itemprice
+                        billdetaitemtotalamount = soluong * item.itemprice
                     });
                 }
 
@@ -266,7 +266,7 @@ namespace medicine.MVVM.ViewModel
                     if (billdetalsReturn[i].billdetaitemid == itemReturn.itemid)
                     {
                         billdetalsReturn[i].billdetaitemquantity += soluongReturn;
-                        billdetalsReturn[i].billdetaitemtotalamount += ((decimal)soluongReturn * billdetalsReturn[i].billdetaitemprice);
+                        billdetalsReturn[i].billdetaitemtotalamount += soluongReturn * billdetalsReturn[i].billdetaitemprice;
                         BilldetalsReturn_CollectionChanged(null, null);
                         break;
                     }
@@ -282,7 +282,7 @@ namespace medicine.MVVM.ViewModel
                         billdetaitemunit = itemReturn.itemunit,
                         billdetaitemquantity = soluongReturn,
                         billdetaitemprice = itemReturn.itemprice,
-                        billdetaitemtotalamount = (decimal)soluongReturn * itemReturn.itemprice
+                        billdetaitemtotalamount = soluongReturn * itemReturn.itemprice
                     });
                 }
                 soluongStringReturn = "";
@@ -436,8 +436,8 @@ namespace medicine.MVVM.ViewModel
                     {
                         // The return bill is saved first. The sale is saved only if the return
                         // saved, and on failure the screen is kept so the operator can retry.
-                        var resultd1 = tb_bill.insertBill(billReturn, billdetalsReturn.ToList());
-                        if (!resultd1.Any())
+                        var returnResult = tb_bill.insertBill(billReturn, billdetalsReturn.ToList());
+                        if (!returnResult.Any())
                         {
                             MessageBox.Show("Lỗi thêm hóa đơn trả");
                         }
@@ -451,12 +451,12 @@ namespace medicine.MVVM.ViewModel
                                 // and return 50000 are saved as 150000, then restored to 100000 on
                                 // screen.
                                 bill.billcash += billReturn.billtotalamount;
-                                var result1 = tb_bill.insertBill(bill, billdetals.ToList());
+                                var saleResult = tb_bill.insertBill(bill, billdetals.ToList());
                                 bill.billcash -= billReturn.billtotalamount;
-                                if (result1.Any())
+                                if (saleResult.Any())
                                 {
-                                    DocBillPos pOS80 = new DocBillPos(result1.First().billid, resultd1.First().billid);
-                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                    DocBillPos docBillPos = new DocBillPos(saleResult.First().billid, returnResult.First().billid);
+                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                     printpreview.ShowDialog();
                                 }
                                 else
@@ -464,15 +464,15 @@ namespace medicine.MVVM.ViewModel
                                     // The return is already stored, so only the sale must be
                                     // entered again. The receipt covers the return alone.
                                     MessageBox.Show("Hóa đơn trả đã xong, lỗi hóa đơn bán!! \r\n(Chú ý không trả lại nữa chỉ thêm bán)");
-                                    DocBillPos pOS80 = new DocBillPos(resultd1.First().billid, 0);
-                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                    DocBillPos docBillPos = new DocBillPos(returnResult.First().billid, 0);
+                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                     printpreview.ShowDialog();
                                 }
                             }
                             else
                             { 
-                                DocBillPos pOS80 = new DocBillPos(resultd1.First().billid, 0);
-                                WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                DocBillPos docBillPos = new DocBillPos(returnResult.First().billid, 0);
+                                WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                 printpreview.ShowDialog();
                             }
                             // Reset only after the return bill was saved and the receipt preview
@@ -491,9 +491,8 @@ namespace medicine.MVVM.ViewModel
             public ICommand payCharge
             {
                 get => new RelayCommand(obj => {
-                    string waittoQr = obj.ToString();
-                    var resultd1 = tb_bill.insertBill(billReturn, billdetalsReturn.ToList());
-                    if (!resultd1.Any())
+                    var returnResult = tb_bill.insertBill(billReturn, billdetalsReturn.ToList());
+                    if (!returnResult.Any())
                     {
                         MessageBox.Show("Lỗi thêm hóa đơn trả");
                     }
@@ -504,26 +503,26 @@ namespace medicine.MVVM.ViewModel
                             bill.billuserid = Account.accountid;
                             bill.billusername = Account.accountName;
                             bill.billcash += billReturn.billtotalamount;
-                            var result1 = tb_bill.insertBill(bill, billdetals.ToList());
+                            var saleResult = tb_bill.insertBill(bill, billdetals.ToList());
                             bill.billcash -= billReturn.billtotalamount;
-                            if (result1.Any())
+                            if (saleResult.Any())
                             {
-                                DocBillPos pOS80 = new DocBillPos(result1.First().billid, resultd1.First().billid);
-                                WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                DocBillPos docBillPos = new DocBillPos(saleResult.First().billid, returnResult.First().billid);
+                                WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                 printpreview.ShowDialog();
                             }
                             else
                             {
                                 MessageBox.Show("Hóa đơn trả đã xong, lỗi hóa đơn bán!! \r\n(Chú ý không trả lại nữa chỉ thêm bán)");
-                                DocBillPos pOS80 = new DocBillPos(resultd1.First().billid, 0);
-                                WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                DocBillPos docBillPos = new DocBillPos(returnResult.First().billid, 0);
+                                WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                 printpreview.ShowDialog();
                             }
                         }
                         else
                         {
-                            DocBillPos pOS80 = new DocBillPos(resultd1.First().billid, 0);
-                            WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                            DocBillPos docBillPos = new DocBillPos(returnResult.First().billid, 0);
+                            WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                             printpreview.ShowDialog();
                         }
                         CancelItemsExec(null);
@@ -551,11 +550,10 @@ namespace medicine.MVVM.ViewModel
                      }, arg => true));
                     windowChoseBank.DataContext = windowChoseBankVm;
                     // The bills are saved only when the dialog returns true.
-                    if ((bool)windowChoseBank.ShowDialog().Value)
+                    if (windowChoseBank.ShowDialog().Value)
                     {
-                        string waittoQr = obj.ToString();
-                        var resultd1 = tb_bill.insertBill(billReturn, billdetalsReturn.ToList());
-                        if (!resultd1.Any())
+                        var returnResult = tb_bill.insertBill(billReturn, billdetalsReturn.ToList());
+                        if (!returnResult.Any())
                         {
                             MessageBox.Show("Lỗi thêm hóa đơn trả");
                         }
@@ -566,26 +564,26 @@ namespace medicine.MVVM.ViewModel
                                 bill.billuserid = Account.accountid;
                                 bill.billusername = Account.accountName;
                                 bill.billcash += billReturn.billtotalamount;
-                                var result1 = tb_bill.insertBill(bill, billdetals.ToList());
+                                var saleResult = tb_bill.insertBill(bill, billdetals.ToList());
                                 bill.billcash -= billReturn.billtotalamount;
-                                if (result1.Any())
+                                if (saleResult.Any())
                                 {
-                                    DocBillPos pOS80 = new DocBillPos(result1.First().billid, resultd1.First().billid);
-                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                    DocBillPos docBillPos = new DocBillPos(saleResult.First().billid, returnResult.First().billid);
+                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                     printpreview.ShowDialog();
                                 }
                                 else
                                 {
                                     MessageBox.Show("Hóa đơn trả đã xong, lỗi hóa đơn bán!! \r\n(Chú ý không trả lại nữa chỉ thêm bán)");
-                                    DocBillPos pOS80 = new DocBillPos(resultd1.First().billid, 0);
-                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                    DocBillPos docBillPos = new DocBillPos(returnResult.First().billid, 0);
+                                    WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                     printpreview.ShowDialog();
                                 }
                             }
                             else
                             {
-                                DocBillPos pOS80 = new DocBillPos(resultd1.First().billid, 0);
-                                WindowPrinterpriview printpreview = new WindowPrinterpriview(pOS80, true);
+                                DocBillPos docBillPos = new DocBillPos(returnResult.First().billid, 0);
+                                WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, true);
                                 printpreview.ShowDialog();
                             }
                             CancelItemsExec(null);
