@@ -182,9 +182,9 @@ namespace medicine.Dialog
                                      // Steps back up to six days to the most recent Monday,
                                      // including today. The range then spans seven days: from
                                      // Monday 00:00 up to the following Monday 00:00.
-                                     if (tamThisWeek.AddDays(0 - i).DayOfWeek == DayOfWeek.Monday)
+                                     if (tamThisWeek.AddDays(-i).DayOfWeek == DayOfWeek.Monday)
                                      {
-                                         tamThisWeek = tamThisWeek.AddDays(0 - i);
+                                         tamThisWeek = tamThisWeek.AddDays(-i);
                                          TimeTuString = tamThisWeek.ToString("HH:mm dd/MM/yyyy");
                                          TimeDenString = tamThisWeek.AddDays(7).ToString("HH:mm dd/MM/yyyy");
                                          break;
@@ -287,7 +287,7 @@ namespace medicine.Dialog
                 }
             }
 
-            List<int[]> listellset = new List<int[]>();
+            List<int[]> listCellSet = new List<int[]>();
             var listData = dcBanThuoc.connectDB.Query(Report.reportsql,
                 new
                 {
@@ -296,24 +296,24 @@ namespace medicine.Dialog
                 });
             if (listData.Any())
             {
-                var temp = listData.First() as IDictionary<string, object>;
+                var firstRow = listData.First() as IDictionary<string, object>;
                 foreach (var i in listSet)
                 {
                     // The special header "STT_IDENTITY" maps to -1 and produces a running number
                     // starting at 1.
                     if (i.Key == "STT_IDENTITY")
                     {
-                        listellset.Add(new int[2] { i.Value, -1 });
+                        listCellSet.Add(new int[2] { i.Value, -1 });
                         continue;
                     }
 
                     // The header text is matched to the column name of the first result row and
                     // stored as its position. Every row is assumed to have the same column order.
-                    for (int j = 0; j < temp.Count; j++)
+                    for (int j = 0; j < firstRow.Count; j++)
                     {
-                        if (i.Key == temp.ElementAt(j).Key)
+                        if (i.Key == firstRow.ElementAt(j).Key)
                         {
-                            listellset.Add(new int[2] { i.Value, j });
+                            listCellSet.Add(new int[2] { i.Value, j });
                         }
                     }
                 }
@@ -323,20 +323,20 @@ namespace medicine.Dialog
                 int dem = Report.reportrowdata;
                 foreach (var i in listData)
                 {
-                    IDictionary<string, object> dttemp = i;
+                    IDictionary<string, object> dataRow = i;
                     var r = s.CreateRow(dem);
-                    for (int j = 0; j < listellset.Count; j++)
+                    for (int j = 0; j < listCellSet.Count; j++)
                     {
-                        if (listellset[j][1] == -1)
+                        if (listCellSet[j][1] == -1)
                         {
-                            var temps = r.CreateCell(listellset[j][0]);
-                            temps.CellStyle = cellformat[listellset[j][0]];
-                            temps.setCellValue(dem - Report.reportrowdata + 1);
+                            var sttCell = r.CreateCell(listCellSet[j][0]);
+                            sttCell.CellStyle = cellformat[listCellSet[j][0]];
+                            sttCell.setCellValue(dem - Report.reportrowdata + 1);
                             continue;
                         }
-                        var t = dttemp.ElementAt(listellset[j][1]).Value;
-                        var cl = r.CreateCell(listellset[j][0]);
-                        cl.CellStyle = cellformat[listellset[j][0]];
+                        var t = dataRow.ElementAt(listCellSet[j][1]).Value;
+                        var cl = r.CreateCell(listCellSet[j][0]);
+                        cl.CellStyle = cellformat[listCellSet[j][0]];
                         // Null values leave the cell empty, but the cell keeps its column style.
                         if (t != null)
                         {

@@ -81,47 +81,47 @@ namespace medicine.Document
             }
             else
             {
-                var temp1 = tb_bill.getBillByID(billid2);
-                var temp2 = tb_billdetal.getBilldetalByBillid(billid2);
+                var bill2 = tb_bill.getBillByID(billid2);
+                var billdetals2 = tb_billdetal.getBilldetalByBillid(billid2);
 
                 if (bill.isreturn)
                 {
                     // This negates the loaded object in place, so bill.billtotalamount on this
                     // instance no longer matches the stored value.
-                    bill.billtotalamount = 0 - bill.billtotalamount;
+                    bill.billtotalamount = -bill.billtotalamount;
                     foreach (var billdetal in billdetals)
                     {
-                        billdetal.billdetaitemquantity = 0 - billdetal.billdetaitemquantity;
-                        billdetal.billdetaitemtotalamount = 0 - billdetal.billdetaitemtotalamount;
+                        billdetal.billdetaitemquantity = -billdetal.billdetaitemquantity;
+                        billdetal.billdetaitemtotalamount = -billdetal.billdetaitemtotalamount;
                     }
                 }
-                if (temp1.isreturn)
+                if (bill2.isreturn)
                 {
-                    temp1.billtotalamount = 0 - temp1.billtotalamount;
+                    bill2.billtotalamount = -bill2.billtotalamount;
                     // The sale was saved with the return's credit added to its cash: take it out.
-                    if (!bill.isreturn) bill.billcash += temp1.billtotalamount;
-                    foreach (var billdetal in temp2)
+                    if (!bill.isreturn) bill.billcash += bill2.billtotalamount;
+                    foreach (var billdetal in billdetals2)
                     {
-                        billdetal.billdetaitemquantity = 0 - billdetal.billdetaitemquantity;
-                        billdetal.billdetaitemtotalamount = 0 - billdetal.billdetaitemtotalamount;
+                        billdetal.billdetaitemquantity = -billdetal.billdetaitemquantity;
+                        billdetal.billdetaitemtotalamount = -billdetal.billdetaitemtotalamount;
                     }
                 }
                 
                 // Signed sum of both bills. For example, a sale of 150000 plus a return of 200000
                 // gives 150000 + (-200000) = -50000.
-                bill.billtotalamount += temp1.billtotalamount;
+                bill.billtotalamount += bill2.billtotalamount;
                 // Words are only generated for a negative total by converting its absolute value
-                // and then prefixing "Âm ". The cast to Int32 drops any fractional part.
+                // and then prefixing "Âm ". The cast to int drops any fractional part.
                 if (bill.billtotalamount < 0)
                 {
 
-                    bill.billtotalamountinwords = Money.AmountInWords((Int32)Math.Abs(bill.billtotalamount));
+                    bill.billtotalamountinwords = Money.AmountInWords((int)Math.Abs(bill.billtotalamount));
                     bill.billtotalamountinwords = "Âm " + bill.billtotalamountinwords;
                 }
                 else
                 {
 
-                    bill.billtotalamountinwords = Money.AmountInWords((Int32)bill.billtotalamount);
+                    bill.billtotalamountinwords = Money.AmountInWords((int)bill.billtotalamount);
                 }
                     
                 tenhoadon = "HÓA ĐƠN TRẢ HÀNG/BÁN HÀNG";
@@ -130,7 +130,7 @@ namespace medicine.Document
                 // come first.
                 billdetals = Enumerable.Concat(
                     billdetals, 
-                    temp2);
+                    billdetals2);
             }
            
            

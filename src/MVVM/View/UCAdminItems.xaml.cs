@@ -118,7 +118,7 @@ namespace medicine.MVVM.View
             if (file.ShowDialog().Value)
             {
                 ISheet Reportsheet;
-                XSSFWorkbook hssfwb;
+                XSSFWorkbook workbook;
                 using (FileStream fs = new FileStream(file.FileName, FileMode.Open, FileAccess.Read,
 FileShare.ReadWrite))
                 {
@@ -126,8 +126,8 @@ FileShare.ReadWrite))
                     // so ".XLSX" is rejected.
                     if (file.FileName.EndsWith("xlsx"))
                     {
-                        hssfwb = new XSSFWorkbook(fs);
-                        Reportsheet = hssfwb.GetSheetAt(0);
+                        workbook = new XSSFWorkbook(fs);
+                        Reportsheet = workbook.GetSheetAt(0);
                     }
                     else
                     {
@@ -187,10 +187,10 @@ FileShare.ReadWrite))
                             itemcountry = Excel.getCellString(row, ITEMCOUNTRY),
                             itemcompany = Excel.getCellString(row, ITEMCOMPANY),
                             itemwrap = Excel.getCellString(row, ITEMWRAP),
-                            itemcanreturn = Excel.getCellNumber(row, ITEMCANRETURN) == 0 ? false : true,
-                            itemenable = Excel.getCellNumber(row, ITEMENABLE) == 0 ? false : true,
+                            itemcanreturn = Excel.getCellNumber(row, ITEMCANRETURN) != 0,
+                            itemenable = Excel.getCellNumber(row, ITEMENABLE) != 0,
                             itemnote = Excel.getCellString(row, ITEMNOTE),
-                            itemshow = Excel.getCellNumber(row, ITEMSHOW) == 0 ? false : true,
+                            itemshow = Excel.getCellNumber(row, ITEMSHOW) != 0,
                             itemprice = (decimal)Excel.getCellNumber(row, ITEMPRICE),
                         };
                         if (tb_item.insertwithprice(item) > 0)
@@ -219,10 +219,10 @@ FileShare.ReadWrite))
                             itemcountry = Excel.getCellString(row, ITEMCOUNTRY),
                             itemcompany = Excel.getCellString(row, ITEMCOMPANY),
                             itemwrap = Excel.getCellString(row, ITEMWRAP),
-                            itemcanreturn = Excel.getCellNumber(row, ITEMCANRETURN) == 0 ? false:true,
-                            itemenable = Excel.getCellNumber(row, ITEMENABLE) == 0 ? false : true,
+                            itemcanreturn = Excel.getCellNumber(row, ITEMCANRETURN) != 0,
+                            itemenable = Excel.getCellNumber(row, ITEMENABLE) != 0,
                             itemnote = Excel.getCellString(row, ITEMNOTE),
-                            itemshow = Excel.getCellNumber(row, ITEMSHOW) == 0 ? false : true
+                            itemshow = Excel.getCellNumber(row, ITEMSHOW) != 0
                         };
                         if (tb_item.updateitem(item) > 0)
                         {
@@ -239,7 +239,7 @@ FileShare.ReadWrite))
                         FileAccess.Write);
                     // The saved file is the imported workbook plus the result column, written to
                     // the new path the user picks.
-                    hssfwb.Write(fs, false);
+                    workbook.Write(fs, false);
                     fs.Close();
                     Process.Start(dialog.FileName);
                     MessageBox.Show("Đã hoàn thành");
