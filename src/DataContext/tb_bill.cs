@@ -176,14 +176,14 @@ namespace medicine.DataContext
         /// Parallel arrays: index i of each array belongs to the same line item. insertBill fills
         /// them and sends them as array parameters.
         /// </summary>
-        public Int32[] billdetaordernumbers { get; set; }
+        public int[] billdetaordernumbers { get; set; }
         public string[] billdetaitemnames { get; set; }
         public string[] billdetaitemunits { get; set; }
-        public Double[] billdetaitemquantitys { get; set; }
+        public double[] billdetaitemquantitys { get; set; }
         public decimal[] billdetaitemprices { get; set; }
         public decimal[] billdetaitemtotalamounts { get; set; }
         public string[] billdetanotes { get; set; }
-        public Int32[] billdetaitemids { get; set; }
+        public int[] billdetaitemids { get; set; }
         public string[] billdetaitemcodes { get; set; }
 
         /// <summary>

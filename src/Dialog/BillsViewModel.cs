@@ -61,8 +61,8 @@ namespace medicine.Dialog
                     // Printing builds its own document from the current Bill instead of reusing
                     // DocBill. The CanExecute check on billid > 0 ensures Bill is not null here.
                     DocBillPos docBillPos = new DocBillPos(Bill.billid, 0);
-                    WindowPrinterpriview v = new WindowPrinterpriview(docBillPos, false);
-                    v.ShowDialog();
+                    WindowPrinterpriview printpreview = new WindowPrinterpriview(docBillPos, false);
+                    printpreview.ShowDialog();
                 },
                 (arg) => Bill?.billid > 0
             );

@@ -55,7 +55,7 @@ namespace medicine.Dialog
         /// </summary>
         private void LoginExec(Object obj)
         {
-            var info = obj as Window;
+            var window = obj as Window;
             var userLogin = tb_user.login(user);
             if (userLogin is null)
             {
@@ -63,7 +63,7 @@ namespace medicine.Dialog
             } else
             {
                 Account.setAccount(userLogin);
-                info?.Close();
+                window?.Close();
             }
         }
         public LoginViewModel()
